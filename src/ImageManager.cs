@@ -7,7 +7,7 @@ using System.Drawing.Imaging;
 
 namespace GameNow
 {
-    class ImageManager
+    public class ImageManager
     {
 
         public float compareFuzzy(Bitmap bmp1, Bitmap bmp2)

@@ -26,12 +26,12 @@ namespace GameNow
                 throw new NuuException("保存フォルダは存在しません。ローカル保存処理をスキップしました。");
             }
 
-            //\でおわってなければつける
-            if( !path.EndsWith("\\") )
+            //区切り文字(Windowsでは\)でおわってなければつける
+            if( !path.EndsWith(Path.DirectorySeparatorChar.ToString()) )
             {
-                // Ensures the separator so "C:\shots" and "C:\shots\" both yield
-                // "C:\shots\img_....png".
-                path += "\\";
+                // Ensures the system's separator so "C:\shots" and "C:\shots\" both yield
+                // "C:\shots\img_....png" ("/shots/img_....png" off Windows).
+                path += Path.DirectorySeparatorChar;
             }
 
             //保存ファイル名生成
