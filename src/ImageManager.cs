@@ -17,16 +17,19 @@ namespace GameNow
             { 
                 return 0;
             }
+            // bitmapの縦横が異なっていたら、0を返す
+            if (bmp1.Width != bmp2.Width || bmp1.Height != bmp2.Height) return 0;
+
             // Lock the bitmap's bits.  
             Rectangle rect1 = new Rectangle(0, 0, bmp1.Width, bmp1.Height);
             System.Drawing.Imaging.BitmapData bmpData1 =
                 bmp1.LockBits(rect1, ImageLockMode.ReadOnly,
-                bmp1.PixelFormat);
+                PixelFormat.Format32bppArgb);
 
             Rectangle rect2 = new Rectangle(0, 0, bmp2.Width, bmp2.Height);
             System.Drawing.Imaging.BitmapData bmpData2 =
                 bmp2.LockBits(rect2, ImageLockMode.ReadOnly,
-                bmp2.PixelFormat);
+                PixelFormat.Format32bppArgb);
 
             int width = bmpData1.Width;
             int height = bmpData1.Height;
@@ -43,7 +46,7 @@ namespace GameNow
 
             int p1 = 0;
 
-            int add = bmpData1.Stride - width * 3;
+            int add = bmpData1.Stride - width * 4;
 
             int cnt = 0;
             int cnt2 = 0;
@@ -68,7 +71,7 @@ namespace GameNow
                     {
                         cnt++;
                     }
-                    p1 += 3;
+                    p1 += 4;
                 }
                 p1 += add;
             }
@@ -106,12 +109,12 @@ namespace GameNow
             Rectangle rect1 = new Rectangle(0, 0, baseImage.Width, baseImage.Height);
             System.Drawing.Imaging.BitmapData bmpData1 =
                 baseImage.LockBits(rect1, ImageLockMode.ReadOnly,
-                baseImage.PixelFormat);
+                PixelFormat.Format32bppArgb);
 
             Rectangle rect2 = new Rectangle(0, 0, sampImage.Width, sampImage.Height);
             System.Drawing.Imaging.BitmapData bmpData2 =
                 sampImage.LockBits(rect2, ImageLockMode.ReadOnly,
-                sampImage.PixelFormat);
+                PixelFormat.Format32bppArgb);
 
             // ストライド?を比較し異なっていたら、falseを返す  
             if (bmpData1.Stride != bmpData2.Stride)

@@ -89,11 +89,13 @@ namespace GameNow
                 String path = currentPath + "\\user.xml";
                 XmlSerializer serializer = new XmlSerializer(typeof(C));
                
-                FileStream fs = new FileStream(path, FileMode.Open);
+                C c;
+                using (FileStream fs = new FileStream(path, FileMode.Open))
+                {
+                    c = (C)serializer.Deserialize(fs);
 
-                C c = (C)serializer.Deserialize(fs);
-
-                fs.Close();
+                    fs.Close();
+                }
 
                 byte[] key = System.Text.Encoding.UTF8.GetBytes("\\/.,mju7");
                 ACCESS_TOKEN = System.Text.Encoding.UTF8.GetString(DES.DecryptText(c.a, key));

@@ -12,6 +12,8 @@ namespace GameNow.Tests
         public void CompareIsTrueOnlyForTheSamePixels()
         {
             Assert.True(manager.Compare(Images.Filled(4, 3, Color.Blue), Images.Filled(4, 3, Color.Blue)));
+            // rows of 3 pixels are padded from 9 to 12 bytes
+            Assert.True(manager.Compare(Images.Filled(3, 64, Color.Blue), Images.Filled(3, 64, Color.Blue)));
 
             Bitmap changed = Images.Filled(4, 3, Color.Blue);
             changed.SetPixel(3, 2, Color.Red);
@@ -35,6 +37,13 @@ namespace GameNow.Tests
             offBy10.SetPixel(2, 1, Color.FromArgb(100, 100, 110));
             Assert.Equal(5 / 6.0f, manager.compareFuzzy(Images.Filled(3, 2, color), offBy10));
 
+            // new Bitmap(Image) is 32bpp, as screen captures are
+            Bitmap capture = new Bitmap(Images.Filled(4, 1, color));
+            Bitmap changed = new Bitmap(Images.Filled(4, 1, color));
+            changed.SetPixel(3, 0, Color.Red);
+            Assert.Equal(0.75f, manager.compareFuzzy(capture, changed));
+
+            Assert.Equal(0f, manager.compareFuzzy(Images.Filled(3, 2, color), Images.Filled(2, 2, color)));
             Assert.Equal(0f, manager.compareFuzzy(null, Images.Filled(3, 2, color)));
         }
 
