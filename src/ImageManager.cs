@@ -79,16 +79,11 @@ namespace GameNow
 
             bmp1.UnlockBits(bmpData1);
             bmp2.UnlockBits(bmpData2);
-            return (float)cnt / (float)cnt2;
+            return (float)cnt / cnt2;
         }
         private static bool match(int rgb1, int rgb2)
         {
-            bool r = false;
-            if (rgb1 - 10 < rgb2 && rgb2 < rgb1 + 10)
-            {
-                r = true;
-            }
-            return r;
+            return rgb1 - 10 < rgb2 && rgb2 < rgb1 + 10;
         }
 
         //画像を比較して、同じ時はtrueを返す  
@@ -148,14 +143,7 @@ namespace GameNow
             byte[] sampHash = md5.ComputeHash(sampBytes);
 
 
-            if (System.Linq.Enumerable.SequenceEqual(baseHash, sampHash))
-            {
-                return true;
-            }
-            else
-            {
-                return false;
-            }
+            return System.Linq.Enumerable.SequenceEqual(baseHash, sampHash);
 
         }
 
@@ -163,9 +151,7 @@ namespace GameNow
 
         public static byte[] convImage2Byte(Image bmp)
         {
-            byte [] bytedata = ConvertImageToBytes(bmp);
-
-            return bytedata;
+            return ConvertImageToBytes(bmp);
         }
 
         // 画像バイト配列の作成
@@ -177,8 +163,7 @@ namespace GameNow
             }
 
             ImageConverter ic = new ImageConverter();
-            byte[] btImage1 = (byte[])ic.ConvertTo(bmp, typeof(byte[]));
-            return btImage1;
+            return (byte[])ic.ConvertTo(bmp, typeof(byte[]));
         }
 
         // jpegに
@@ -195,7 +180,6 @@ namespace GameNow
             {
                 bmp.Save(ms, ImageFormat.Jpeg);
                 result = ms.ToArray();
-                ms.Close();
             }
 
             return result;
