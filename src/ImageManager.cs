@@ -48,8 +48,8 @@ namespace GameNow
 
             int add = bmpData1.Stride - width * 4;
 
-            int cnt = 0;
-            int cnt2 = 0;
+            int matched = 0;
+            int total = 0;
 
             for (int y = 0; y < height; ++y)
             {
@@ -66,10 +66,10 @@ namespace GameNow
                     bool r = match(r1, r2);
                     bool g = match(g1, g2);
                     bool b = match(b1, b2);
-                    cnt2++;
+                    total++;
                     if (r && g && b)
                     {
-                        cnt++;
+                        matched++;
                     }
                     p1 += 4;
                 }
@@ -79,7 +79,7 @@ namespace GameNow
 
             bmp1.UnlockBits(bmpData1);
             bmp2.UnlockBits(bmpData2);
-            return (float)cnt / cnt2;
+            return (float)matched / total;
         }
         private static bool match(int rgb1, int rgb2)
         {
