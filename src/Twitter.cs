@@ -93,8 +93,6 @@ namespace GameNow
                 using (FileStream fs = new FileStream(path, FileMode.Open))
                 {
                     c = (C)serializer.Deserialize(fs);
-
-                    fs.Close();
                 }
 
                 byte[] key = System.Text.Encoding.UTF8.GetBytes("\\/.,mju7");
